@@ -53,7 +53,7 @@ public class FadeToDestroy : MonoBehaviour {
 			
 			//decrease time left by the amount of time that's passed since the last update
 			//(Time.deltaTime)
-			timeLeft -= Time.deltaTime/timeToFadeout;
+			timeLeft -= Time.deltaTime;
 		}
 	}
 }

@@ -5,8 +5,8 @@ using System.Collections;
 public class KeepMeAwake : MonoBehaviour {
 	public float awakeTime;
 	/// <summary>
-	/// Each exit restarts the loop, but awakeTime is used up and never reset, so the body is kept
-	/// awake for awakeTime seconds in total over all exits.
+	/// Each exit restarts the wait, so the body is kept awake for awakeTime seconds after every
+	/// exit.
 	/// </summary>
 	void OnCollisionExit(){
 		StopAllCoroutines ();
@@ -14,10 +14,11 @@ public class KeepMeAwake : MonoBehaviour {
 	}
 	
 	IEnumerator StayAwake () {
-		while(awakeTime>0f){
+		float timeLeft = awakeTime;
+		while(timeLeft>0f){
 			rigidbody.WakeUp ();
 			yield return new WaitForSeconds(0f);
-			awakeTime-=Time.deltaTime;
+			timeLeft-=Time.deltaTime;
 		}
 	}
 }
