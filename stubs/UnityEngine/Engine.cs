@@ -33,6 +33,7 @@ namespace UnityEngine {
 		// One frame of deltaTime seconds, in the engine's order.
 		public static void Frame (float deltaTime = 0.02f) {
 			frame++;
+			Input.BeginFrame();
 			StartNew();
 			now += deltaTime;
 			while(fixedNow + Time.fixedDeltaTime <= now + 1e-6) {
@@ -53,7 +54,6 @@ namespace UnityEngine {
 			Broadcast("OnGUI");
 			foreach(Object obj in destroyQueue.ToList()) obj.DestroyNow();
 			destroyQueue.Clear();
-			Input.EndFrame();
 		}
 
 		// Frames of deltaTime for the given seconds.
@@ -177,14 +177,15 @@ namespace UnityEngine {
 	// The host side sets axes, buttons, keys and mouse buttons; Down and Up hold for the frame of
 	// the change.
 	public static class Input {
+		// What the host set, as seen by this frame and by the one before.
 		class States<T> {
-			HashSet<T> held = new HashSet<T>(), last = new HashSet<T>();
-			public void Set (T id, bool down) { if(down) held.Add(id); else held.Remove(id); }
-			public bool Held (T id) { return held.Contains(id); }
-			public bool Down (T id) { return held.Contains(id) && !last.Contains(id); }
-			public bool Up (T id) { return !held.Contains(id) && last.Contains(id); }
-			public void EndFrame () { last = new HashSet<T>(held); }
-			public void Clear () { held.Clear(); last.Clear(); }
+			HashSet<T> set = new HashSet<T>(), seen = new HashSet<T>(), last = new HashSet<T>();
+			public void Set (T id, bool down) { if(down) set.Add(id); else set.Remove(id); }
+			public bool Held (T id) { return seen.Contains(id); }
+			public bool Down (T id) { return seen.Contains(id) && !last.Contains(id); }
+			public bool Up (T id) { return !seen.Contains(id) && last.Contains(id); }
+			public void BeginFrame () { last = seen; seen = new HashSet<T>(set); }
+			public void Clear () { set.Clear(); seen.Clear(); last.Clear(); }
 		}
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly States<string> buttons = new States<string>();
@@ -204,10 +205,10 @@ namespace UnityEngine {
 		public static void SetKey (KeyCode key, bool down) { keys.Set(key, down); }
 		public static void SetMouseButton (int button, bool down) { mouse.Set(button, down); }
 
-		internal static void EndFrame () {
-			buttons.EndFrame();
-			keys.EndFrame();
-			mouse.EndFrame();
+		internal static void BeginFrame () {
+			buttons.BeginFrame();
+			keys.BeginFrame();
+			mouse.BeginFrame();
 		}
 		internal static void Reset () {
 			axes.Clear();
