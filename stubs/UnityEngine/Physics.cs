@@ -45,18 +45,17 @@ namespace UnityEngine {
 		internal static bool CastBox (Ray ray, Transform space, Vector3 center, Vector3 size, out float distance) {
 			Vector3 o = space ? space.InverseTransformPoint(ray.origin) : ray.origin;
 			Vector3 d = (space ? space.InverseTransformPoint(ray.origin + ray.direction) : ray.origin + ray.direction) - o;
+			float[] oa = { o.x, o.y, o.z }, da = { d.x, d.y, d.z }, lo = { center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2 },
+				hi = { center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2 };
 			float enter = 0, exit = float.PositiveInfinity;
 			bool inside = true;
 			for(int i = 0; i < 3; i++) {
-				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-				float ci = i == 0 ? center.x : i == 1 ? center.y : center.z, hi = (i == 0 ? size.x : i == 1 ? size.y : size.z) / 2;
-				float lo = ci - hi, up = ci + hi;
-				if(oi < lo || oi > up) inside = false;
-				if(Math.Abs(di) < 1e-9f) {
-					if(oi < lo || oi > up) { distance = 0; return false; }
+				if(oa[i] < lo[i] || oa[i] > hi[i]) inside = false;
+				if(Math.Abs(da[i]) < 1e-9f) {
+					if(oa[i] < lo[i] || oa[i] > hi[i]) { distance = 0; return false; }
 					continue;
 				}
-				float t1 = (lo - oi) / di, t2 = (up - oi) / di;
+				float t1 = (lo[i] - oa[i]) / da[i], t2 = (hi[i] - oa[i]) / da[i];
 				enter = Math.Max(enter, Math.Min(t1, t2));
 				exit = Math.Min(exit, Math.Max(t1, t2));
 			}
@@ -84,12 +83,12 @@ namespace UnityEngine {
 
 	public class MeshCollider : Collider {
 		public Mesh sharedMesh;
-		public override Bounds bounds { get { return Bounds.Around(sharedMesh.vertices.Select(transform.TransformPoint).ToArray()); } }
+		public override Bounds bounds { get { return Bounds.Around(sharedMesh.WorldVertices(transform)); } }
 		// The nearest triangle hit from either side, and the mesh's uv there.
 		internal override bool Cast (Ray ray, out float distance, out Vector2 uv) {
 			distance = float.PositiveInfinity;
 			uv = Vector2.zero;
-			Vector3[] v = sharedMesh.vertices.Select(transform.TransformPoint).ToArray();
+			Vector3[] v = sharedMesh.WorldVertices(transform);
 			Vector2[] uvs = sharedMesh.uv;
 			int[] tri = sharedMesh.triangles;
 			for(int i = 0; i < tri.Length; i += 3) {
@@ -147,10 +146,12 @@ namespace UnityEngine {
 		internal static void Step (float dt) {
 			foreach(Rigidbody body in Object.FindObjectsOfType(typeof(Rigidbody))) body.Step(dt);
 			Collider[] all = Colliders().OrderBy(c => c.id).ToArray();
+			bool[] moves = all.Select(Moves).ToArray();
+			Bounds[] boxes = all.Select(c => c.bounds).ToArray();
 			var now = new HashSet<Tuple<Collider, Collider>>();
 			for(int i = 0; i < all.Length; i++)
 				for(int j = i + 1; j < all.Length; j++)
-					if((Moves(all[i]) || Moves(all[j])) && all[i].bounds.Intersects(all[j].bounds))
+					if((moves[i] || moves[j]) && boxes[i].Intersects(boxes[j]))
 						now.Add(Tuple.Create(all[i], all[j]));
 			var alive = new HashSet<Collider>(all);
 			foreach(var pair in now.Where(p => !touching.Contains(p)).ToList()) Contact(pair, "Enter");

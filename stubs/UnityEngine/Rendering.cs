@@ -43,7 +43,7 @@ namespace UnityEngine {
 		public Bounds bounds {
 			get {
 				MeshFilter filter = GetComponent<MeshFilter>();
-				if(filter && filter.mesh) return Bounds.Around(filter.mesh.vertices.Select(transform.TransformPoint).ToArray());
+				if(filter && filter.mesh) return Bounds.Around(filter.mesh.WorldVertices(transform));
 				return Collider.WorldBox(transform, Vector3.zero, Vector3.one);
 			}
 		}
@@ -84,6 +84,7 @@ namespace UnityEngine {
 		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = (Vector2[])value.Clone(); } }
 		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = (int[])value.Clone(); } }
+		internal Vector3[] WorldVertices (Transform t) { return _vertices.Select(t.TransformPoint).ToArray(); }
 	}
 	public class MeshFilter : Component {
 		public Mesh mesh;
