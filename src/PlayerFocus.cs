@@ -53,7 +53,7 @@ public class PlayerFocus : MonoBehaviour {
 			if(hit.collider.gameObject == gameObject){
 				// Maps the view dot product from 0.5..1 to 0..1, i.e. 60° off-axis down to looking
 				// straight at it; values under 0.5 go negative.
-				angleOfView = ( Mathf.Abs (Vector3.Dot(Camera.main.transform.forward, viewVector.normalized)) - 0.5f)*2f;
+				angleOfView = ( Vector3.Dot(Camera.main.transform.forward, viewVector.normalized) - 0.5f)*2f;
 				
 				
 				

@@ -17,6 +17,10 @@ public class FocusTests : Scene {
 		Frames(2);
 		// Straight ahead (1), edge-on (0), half the range away (0.5).
 		Assert.Equal(2.2f / 2.65f, focus.Attention, 4);
+		// Turned away, straight behind (-3).
+		Camera.main.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Frames(2);
+		Assert.Equal(-5.8f / 2.65f, focus.Attention, 4);
 	}
 
 	[Fact]
