@@ -16,7 +16,7 @@ public class PuzzleTests : Scene {
 	public void SwitchesRunTimeForwardAndBack () {
 		GameObject platform = Make("platform", Vector3.zero, false);
 		TimeObjectDriveToPlace drive = platform.AddComponent<TimeObjectDriveToPlace>();
-		drive.target = Make("target", new Vector3(0, 0, 2)).transform;
+		drive.target = Make("target", new Vector3(0, 0, 1.5f)).transform;
 		platform.SetActive(true);
 		TimePuzzleManager manager = Make("manager", Vector3.zero).AddComponent<TimePuzzleManager>();
 		manager.timeObjects = new TimeObject[] { drive };
@@ -28,7 +28,9 @@ public class PuzzleTests : Scene {
 		GameObject walker = Mover(new Vector3(0, 5, 0));
 		walker.transform.position = new Vector3(10, 0, 0);
 		Engine.Run(1.5f);
-		Assert.Equal(2, platform.transform.position.z, 1);
+		// 1.5 is no whole number of 0.04 steps: the last step lands on it and the body stops.
+		Assert.InRange(platform.transform.position.z, 1.49f, 1.51f);
+		Assert.Equal(Vector3.zero, platform.rigidbody.velocity);
 		walker.transform.position = new Vector3(-10, 0, 0);
 		Engine.Frame();
 		Assert.Equal(0, platform.transform.position.z);

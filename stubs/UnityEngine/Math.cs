@@ -115,6 +115,7 @@ namespace UnityEngine {
 		public static float Tan (float f) { return (float)Math.Tan(f); }
 		public static float Atan (float f) { return (float)Math.Atan(f); }
 		public static float Abs (float f) { return Math.Abs(f); }
+		public static float Min (float a, float b) { return Math.Min(a, b); }
 		public static float Clamp (float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01 (float value) { return Clamp(value, 0, 1); }
 		public static float SmoothStep (float from, float to, float t) {
