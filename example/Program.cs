@@ -25,6 +25,9 @@ void Button (string button, bool down) {
 	Engine.Frame();
 }
 
+// The floor, its top at y 0.
+Make("Floor", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+
 // The player, with the main camera at eye height.
 GameObject player = Make("Player", new Vector3(0, 0, -2));
 player.tag = "Player";

@@ -15,6 +15,6 @@ public class PlayerWalk : MonoBehaviour {
 
 	void Update () {
 		Vector2 walk = InputController.Walk;
-		controller.Move(transform.rotation * new Vector3(walk.x, 0, walk.y) * speed * Time.deltaTime);
+		controller.SimpleMove(transform.rotation * new Vector3(walk.x, 0, walk.y) * speed);
 	}
 }

@@ -7,9 +7,14 @@ public class PlayerTests : Scene {
 	// The player with its input, as a level holds it.
 	static GameObject Player () {
 		GameObject player = Make("player", Vector3.zero);
-		player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
 		player.AddComponent<InputController>();
 		return player;
+	}
+
+	// A floor, its top at y 0.
+	static void Floor () {
+		Box("floor", new Vector3(0, -0.5f, 0)).transform.localScale = new Vector3(20, 1, 20);
 	}
 
 	[Fact]
@@ -38,6 +43,7 @@ public class PlayerTests : Scene {
 		GameObject player = Player();
 		player.AddComponent<PlayerLook>();
 		player.AddComponent<PlayerWalk>();
+		Floor();
 		Engine.Run(0.3f);
 		Input.SetAxis("Mouse X", 5);
 		Frames(10);
@@ -47,23 +53,28 @@ public class PlayerTests : Scene {
 		// 40° to the right, then 2 units along that facing.
 		Assert.Equal(1.2856f, player.transform.position.x, 3);
 		Assert.Equal(1.5321f, player.transform.position.z, 3);
+		Assert.Equal(0, player.transform.position.y);
 	}
 
 	[Fact]
 	public void VRSitLowersThePlayerAndStandsBackUpOverASecond () {
 		GameObject player = Player();
+		player.AddComponent<PlayerWalk>();
 		player.AddComponent<VRSit>();
+		Floor();
 		Input.SetKey(KeyCode.Tab, true);
 		Engine.Frame();
 		Input.SetKey(KeyCode.Tab, false);
 		Engine.Run(0.5f);
 		Assert.InRange(player.GetComponent<CharacterController>().height, 1.49f, 1.99f);
-		Engine.Run(0.6f);
+		Engine.Run(1);
+		// Seated, the player falls until its feet are back on the floor.
 		Assert.Equal(1.48f, player.GetComponent<CharacterController>().height, 4);
+		Assert.Equal(-0.26f, player.transform.position.y, 4);
 		Input.SetKey(KeyCode.Space, true);
-		Engine.Run(1.1f);
+		Engine.Run(1.5f);
 		Assert.Equal(2, player.GetComponent<CharacterController>().height, 4);
-		Assert.Equal(0.52f, player.transform.position.y, 4);
+		Assert.Equal(0, player.transform.position.y, 4);
 	}
 
 	[Fact]

@@ -108,10 +108,12 @@ namespace UnityEngine {
 		}
 	}
 
-	// The player's collider: an upright box of its height, moved by Move.
+	// The player's collider: an upright box of its height, moved by Move, or by SimpleMove, which
+	// falls onto the nearest collider below; only what SimpleMove needs, no slopes, steps or walls.
 	public class CharacterController : Collider {
 		public float height = 2, radius = 0.5f;
 		public Vector3 center;
+		float fallSpeed;
 		public override Bounds bounds { get { return WorldBox(transform, center, new Vector3(radius * 2, height, radius * 2)); } }
 		internal override bool Cast (Ray ray, out float distance, out Vector2 uv) {
 			uv = Vector2.zero;
@@ -119,6 +121,18 @@ namespace UnityEngine {
 			return CastBox(ray, null, b.center, b.extents * 2, out distance);
 		}
 		public void Move (Vector3 motion) { transform.position += motion; }
+		// Walks at the given speed in units per second; falls faster each frame until its feet
+		// reach the collider under its middle.
+		public void SimpleMove (Vector3 speed) {
+			fallSpeed -= Physics.gravity.y * Time.deltaTime;
+			float drop = fallSpeed * Time.deltaTime;
+			RaycastHit hit;
+			if(Physics.Raycast(bounds.center, -Vector3.up, out hit) && hit.distance - height / 2 <= drop) {
+				drop = hit.distance - height / 2;
+				fallSpeed = 0;
+			}
+			transform.position += new Vector3(speed.x * Time.deltaTime, -drop, speed.z * Time.deltaTime);
+		}
 	}
 
 	public class Collision {
