@@ -126,9 +126,10 @@ namespace UnityEngine {
 		public void SimpleMove (Vector3 speed) {
 			fallSpeed -= Physics.gravity.y * Time.deltaTime;
 			float drop = fallSpeed * Time.deltaTime;
+			Bounds b = bounds;
 			RaycastHit hit;
-			if(Physics.Raycast(bounds.center, -Vector3.up, out hit) && hit.distance - height / 2 <= drop) {
-				drop = hit.distance - height / 2;
+			if(Physics.Raycast(b.center, -Vector3.up, out hit) && hit.distance - b.extents.y <= drop) {
+				drop = hit.distance - b.extents.y;
 				fallSpeed = 0;
 			}
 			transform.position += new Vector3(speed.x * Time.deltaTime, -drop, speed.z * Time.deltaTime);
