@@ -28,7 +28,7 @@ public class CanvasSurface : InteractiveObject {
 		// it.
 		renderTexture = new RenderTexture (1024, 1024, 24);
 		// HideAndDontSave keeps the texture out of the scene file and the hierarchy; it is
-		// destroyed by hand on the next setup.
+		// destroyed by hand on the next setup and with the surface.
 		renderTexture.hideFlags = HideFlags.HideAndDontSave;
 		
 		// --- Material ----
@@ -81,11 +81,17 @@ public class CanvasSurface : InteractiveObject {
 
 	void Update () {
 		// A second one-off render on the first frame, after every object has had Awake, so the
-		// frozen picture includes them.
-		if(!hasRendered){
+		// frozen picture includes them; a surface with no capture camera has nothing to render.
+		if(!hasRendered && rendTexCam){
 			rendTexCam.Render ();
 			hasRendered = true;
 		}
+	}
+
+	// The hidden texture and material are not unloaded with the scene.
+	void OnDestroy () {
+		DestroyImmediate (renderTexture);
+		DestroyImmediate (material);
 	}
 
 	void OnDrawGizmos () {

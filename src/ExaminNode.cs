@@ -37,12 +37,9 @@ public class ExaminNode : MonoBehaviour
         // Layer 2 is Unity's built-in Ignore Raycast layer.
         gameObject.layer = 2;
 
-        // Filled once by the first node to wake and shared by all nodes; surfaces created later
-        // are not in it.
-        if (theCanvases == null)
-		{
-            theCanvases = FindObjectsOfType(typeof(CanvasSurface)) as CanvasSurface[];
-		}
+        // Refilled by each node as it wakes and shared by all nodes, so a newly loaded scene holds
+        // its own surfaces and none destroyed with the last; surfaces created later are not in it.
+        theCanvases = FindObjectsOfType(typeof(CanvasSurface)) as CanvasSurface[];
 
         examCam = GetComponentInChildren<Camera>().transform;
     }
@@ -121,7 +118,9 @@ public class ExaminNode : MonoBehaviour
     {
     	foreach(CanvasSurface canvas in theCanvases)
     	{
-            canvas.rendTexCam.Render();
+            // A surface may have no capture camera.
+            if(canvas.rendTexCam)
+                canvas.rendTexCam.Render();
         }
     }
 

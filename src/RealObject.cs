@@ -43,6 +43,8 @@ public class RealObject : InteractiveObject {
 		
 		rigidbody.angularDrag = 10;
 		rigidbody.drag = 10;
+		// Each drag's smoothing starts from rest, not from the last drag's velocity.
+		lastVelocity = Vector3.zero;
 		
 		// world space offset from mouse to rigidbody center of mass
 				

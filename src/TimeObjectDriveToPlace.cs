@@ -54,14 +54,14 @@ public class TimeObjectDriveToPlace: TimeObject
 		yield return null; // Wait until the next frame
 		float timePassed = 0f; // Time passed is the time since the co-routine started
 		while (Vector3.Distance(transform.position, position) > 0.01f) { // Loop until the object is within a small distance of the target
-			// The body moves at a constant speed but never past the distance left in a frame, so the
-			// last frame lands on the target; collisions deflect it for one frame only.
+			// The body moves at a constant speed but never past the distance left in a physics step, so
+			// the last step lands on the target; collisions deflect it for one step only.
 			rigidbody.velocity = Vector3.Normalize(position - transform.position)*Mathf.Min(moveSpeed, Vector3.Distance(transform.position, position)/Time.deltaTime); // Move goTowards the target(Drive On)
 			// The blend grows with elapsed time: at 0.05 it reaches 1 after 20 s, but it compounds
 			// sooner because each step starts from the current rotation.
 			transform.rotation = Quaternion.Lerp(transform.rotation, target.transform.rotation, timePassed*turnSpeed); // Lerp (eases) the rotation towards the target rotation
 			timePassed += Time.deltaTime; // Increment the time passed using delta time (procedural, time-sensitive)
-			yield return new WaitForSeconds(0); // Wait until the next frame (After all game physics calcs.)
+			yield return new WaitForFixedUpdate(); // Wait until the next physics step is done, so each step gets its own velocity
 		}
 
 		// Stops the body coasting past the target. It stays non-kinematic.

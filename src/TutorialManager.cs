@@ -31,12 +31,15 @@ public class TutorialManager : MonoBehaviour {
 		while(theFocus.Attention < .7f) {
 			yield return null;
 		}
-		StartCoroutine(FadePlaneIn(frameInstructions, 3f));
+		IEnumerator frameFadeIn = FadePlaneIn(frameInstructions, 3f);
+		StartCoroutine(frameFadeIn);
 		while(true) {			
 			if(Input.GetButton("Fire1") || theFocus.Attention < .5f)
 				break;
 			yield return null;
 		}
+		// A fade-in still running would fight the fade-out and then touch the destroyed hint.
+		StopCoroutine(frameFadeIn);
 		StartCoroutine(FadePlaneOut(frameInstructions, 1f));
 
 

@@ -24,8 +24,8 @@ public class VRSit : MonoBehaviour
 			isActive = !isActive;
 
 			if(isActive) {
-				// e.g. a height of 2.0 becomes 1.48.
-				StartCoroutine(DoTransition(cc.height*.74f));
+				// From the standing height, even mid-way up: e.g. 2.0 becomes 1.48.
+				StartCoroutine(DoTransition(startHeight*.74f));
 			} else {
 				StartCoroutine(DoTransition(startHeight, true));
 			}

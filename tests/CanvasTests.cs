@@ -69,6 +69,14 @@ public class CanvasTests : Scene {
 		canvas.SetupRenderTexture();
 		Assert.True(first == null);
 		Assert.Same(canvas.renderTexture, canvas.rendTexCam.targetTexture);
+		// A surface with no capture camera runs its frames without an error.
+		var errors = new System.IO.StringWriter();
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.Console.SetError(errors);
+		Make("bare", Vector3.zero).AddComponent<CanvasSurface>();
+		Engine.Frame();
+		System.Console.SetError(stderr);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]

@@ -35,6 +35,10 @@ public class PuzzleTests : Scene {
 		Engine.Frame();
 		Assert.Equal(0, platform.transform.position.z);
 		Assert.True(platform.rigidbody.isKinematic);
+		// Frames shorter than the physics step: it still comes to rest.
+		walker.transform.position = new Vector3(10, 0, 0);
+		Engine.Run(1.5f, 0.01f);
+		Assert.Equal(Vector3.zero, platform.rigidbody.velocity);
 	}
 
 	[Fact]

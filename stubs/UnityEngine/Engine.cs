@@ -130,8 +130,8 @@ namespace UnityEngine {
 			return new Coroutine();
 		}
 
-		internal static void StopRoutines (MonoBehaviour owner, string name) {
-			foreach(Routine r in routines.Where(r => r.owner == (object)owner && (name == null || r.name == name)))
+		internal static void StopRoutines (MonoBehaviour owner, string name, IEnumerator body = null) {
+			foreach(Routine r in routines.Where(r => r.owner == (object)owner && (name == null || r.name == name) && (body == null || r.body == body)))
 				r.stopped = true;
 		}
 

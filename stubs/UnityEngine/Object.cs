@@ -64,6 +64,7 @@ namespace UnityEngine {
 		internal override void DestroyNow () {
 			if(destroyed) return;
 			if(isEnabled && gameObject.activeInHierarchy) Engine.Send(this, "OnDisable");
+			if(awoken) Engine.Send(this, "OnDestroy");
 			destroyed = true;
 			gameObject.components.Remove(this);
 		}
@@ -91,6 +92,7 @@ namespace UnityEngine {
 			return Engine.StartRoutine(this, routine, methodName);
 		}
 		public void StopCoroutine (string methodName) { Engine.StopRoutines(this, methodName); }
+		public void StopCoroutine (IEnumerator routine) { Engine.StopRoutines(this, null, routine); }
 		public void StopAllCoroutines () { Engine.StopRoutines(this, null); }
 	}
 
