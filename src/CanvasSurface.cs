@@ -174,14 +174,14 @@ public class CanvasSurface : InteractiveObject {
 			Vector3 chosenWorld = CameraPlane.ViewportToWorldPlanePoint (rendTexCam, zDepth, chosenCanvasPoint);
 
 			if(InteractionBegan != null){
-				InteractionBegan((Vector3)chosenWorld);
+				InteractionBegan(chosenWorld);
 			}
 			
-			currentPaintedObject.OnInteractionBegin((Vector3)chosenWorld); 
+			currentPaintedObject.OnInteractionBegin(chosenWorld); 
 			
 			// Remembers where on the object it was grabbed, so the cursor can be put back on that
 			// spot on release.
-			paintedObjectOffset = currentPaintedObject.transform.position - (Vector3)chosenWorld;
+			paintedObjectOffset = currentPaintedObject.transform.position - chosenWorld;
 			cursor.visible=false;
 			
 		}
@@ -233,10 +233,10 @@ public class CanvasSurface : InteractiveObject {
 			
 			Vector3 chosenWorld = CameraPlane.ViewportToWorldPlanePoint (rendTexCam, zDepth, mouseCanvasPoint);
 			
-			currentPaintedObject.OnInteractionEnd((Vector3)chosenWorld);
+			currentPaintedObject.OnInteractionEnd(chosenWorld);
 
 			if(InteractionEnded != null){
-				InteractionEnded((Vector3)chosenWorld);
+				InteractionEnded(chosenWorld);
 			}
 
 			// put the cursor back to last known position

@@ -80,7 +80,7 @@ public class RealObject : InteractiveObject {
 		worldCursor = transform.position - offset;
 		// The cursor is put back over the grab point, because the object may lag behind the mouse
 		// or be stopped by collisions.
-		cursor.ViewportPosition = (Vector2)Camera.main.WorldToViewportPoint (worldCursor);
+		cursor.ViewportPosition = Camera.main.WorldToViewportPoint (worldCursor);
 	}
 	
 	
@@ -104,7 +104,7 @@ public class RealObject : InteractiveObject {
 		worldCursor = transform.position - offset;
 		// The cursor follows the object, not the mouse, so it stays on the grab point when the
 		// object is blocked.
-		cursor.ViewportPosition = (Vector2)Camera.main.WorldToViewportPoint (worldCursor);
+		cursor.ViewportPosition = Camera.main.WorldToViewportPoint (worldCursor);
 
 		// -- Handle interaction (movement) end --
 	}
