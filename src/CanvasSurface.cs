@@ -240,7 +240,7 @@ public class CanvasSurface : InteractiveObject {
 			}
 
 			// put the cursor back to last known position
-			cursor.ViewportPosition = PaintedObjectToVeiwport(currentPaintedObject.transform.position - paintedObjectOffset);
+			cursor.ViewportPosition = PaintedObjectToViewport(currentPaintedObject.transform.position - paintedObjectOffset);
 		}
 		
 		// Keeps the cursor over the canvas mesh, using the bounds found at mouse down.
@@ -261,7 +261,7 @@ public class CanvasSurface : InteractiveObject {
 	/// viewport space. The viewport point is first clamped to 0..1, so it always falls on the
 	/// canvas.
 	/// </summary>
-	Vector2 PaintedObjectToVeiwport(Vector3 paintedObject){
+	Vector2 PaintedObjectToViewport(Vector3 paintedObject){
 		MeshFilter mf = gameObject.GetComponent<MeshFilter>();
 		Vector2 mappedObject = rendTexCam.WorldToViewportPoint(paintedObject);
 		
