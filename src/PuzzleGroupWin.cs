@@ -47,13 +47,13 @@ public class PuzzleGroupWin : MonoBehaviour {
 	IEnumerator FadeToWhite (Renderer theFrame) {
 		
 		Vector3 frameColor = new Vector3(theFrame.renderer.material.color.r,theFrame.renderer.material.color.g,theFrame.renderer.material.color.b);
-		float deltatime = 0;
-		while (deltatime < 1.5f) {
+		float timePassed = 0;
+		while (timePassed < 1.5f) {
 			
 			// Fades linearly to white over 1.5 s; alpha is forced to 1.
-			Vector3 newColor = Vector3.Lerp (frameColor, Vector3.one, deltatime / 1.5f);
+			Vector3 newColor = Vector3.Lerp (frameColor, Vector3.one, timePassed / 1.5f);
 			theFrame.renderer.material.color = new Color(newColor.x,newColor.y,newColor.z,1);
-			deltatime += Time.deltaTime;
+			timePassed += Time.deltaTime;
 			yield return new WaitForSeconds(0f);
 		}
 	
