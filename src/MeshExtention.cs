@@ -8,8 +8,7 @@ public static class  MeshExtention {
 	/// then fail InTriangle.
 	/// </summary>
 	public static Vector3 GetBarycentric(Vector2 v1,Vector2 v2, Vector2 v3, Vector2 p) {
-		Vector3 resultVector;
-		resultVector = new Vector3();
+		Vector3 resultVector = new Vector3();
 		resultVector.x = ((v2.y - v3.y) * (p.x - v3.x) + (v3.x - v2.x) * (p.y - v3.y)) / ((v2.y - v3.y) * (v1.x - v3.x) + (v3.x - v2.x) * (v1.y - v3.y));
 		resultVector.y = ((v3.y - v1.y) * (p.x - v3.x) + (v1.x - v3.x) * (p.y - v3.y)) / ((v3.y - v1.y) * (v2.x - v3.x) + (v1.x - v3.x) * (v2.y - v3.y));
 		resultVector.z = 1 - resultVector.x - resultVector.y;
